@@ -1,0 +1,13 @@
+namespace UnityGame.App.Manager {
+
+
+    /// <summary>
+    /// Implementers return an integer identifier used to tell instances apart.
+    /// </summary>
+    public interface IID {
+
+        int GetID();
+
+    }
+
+}
