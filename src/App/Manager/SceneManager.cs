@@ -74,7 +74,7 @@ namespace UnityGame.App.Manager
         /// A scene not yet in the list is loaded; one already in the list is returned to, and every
         /// scene stacked above it is unloaded.
         /// </summary>
-        public void Change (string name, bool isSingle, object param = null)
+        public void Change (string name, bool isSingle = true, object param = null)
         {
             _ActiveName = name;
             if (_SceneList.Any (x => x.Equals (name)) == false) {

@@ -11,6 +11,7 @@ namespace UnityGame.App.Manager
     {
         public enum Bgm
         {
+            None = -1,
             Main,
         }
 
@@ -67,7 +68,7 @@ namespace UnityGame.App.Manager
             return base.PlaySe((int)id);
         }
         
-        public void StopSe(Se id, int index)
+        public void StopSe(Se id, int index = -1)
         {
             base.StopSe((int)id, index);
         }
