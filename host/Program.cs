@@ -1,5 +1,8 @@
 // The start: settings, the scene list, boot of scene 0, then typed commands, one a line, from standard
-// input or the file given as the first argument. See README.md for the commands and settings.
+// input or the file given as the first argument: frames N, wait SECONDS, click NAME (name, tag or path as
+// `show` prints it), drag X,Y X,Y ... (world units), collide A B, pause, resume, alert 0|1, load NAME, show,
+// video on|off, quit. Settings: UNITYGAME_SAVE_DIR (save folder), UNITYGAME_HOSTS (ntp-a1.nict.go.jp=127.0.0.1:PORT
+// starts the NICT stand-in on that port).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -189,6 +189,8 @@ namespace UnityHost
 			TextAdjuster adjuster = adjust.gameObject.AddComponent<TextAdjuster>();
 			Engine.SetField(adjuster, "_IsLimitWidth", true);
 			Engine.SetField(adjuster, "_LimitWidth", 600f);
+			// It sizes on a text change after Start: the button lengthens the text.
+			Btn("TextAdjuster/Longer", canvas, "Longer text").onClick.AddListener(() => adjust.text += " and longer");
 
 			var mesh = new GameObject("TextMesh");
 			mesh.transform.position = new Vector3(0, -4, 0);

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityGame.Ad.IS;
+using UnityGame.App.Effect;
 using UnityGame.App.Manager;
 using UnityGame.App.Scene;
 using UnityGame.Core;
@@ -13,9 +14,6 @@ using static UnityHost.Scenes;
 
 namespace UnityHost
 {
-	/// <summary>No EffectBase subclass is in the game's code; the effect prefab for EffectType.SampleParticle uses this one.</summary>
-	public class ParticleEffect : EffectBase { }
-
 	public static class InitScene
 	{
 		static GameObject _Particle;

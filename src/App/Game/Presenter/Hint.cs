@@ -31,7 +31,7 @@ namespace UnityGame.App.Game.Presenter
                     {
                         ins = GameObject.Instantiate(_Prefab, _UI.transform);
 
-                        var list = ins.GetComponentsInChildren<Button>().ToList();
+                        var list = ins.GetComponentsInChildren<Button>(true).ToList();
 
                         var yes = list.FirstOrDefault(x => x.CompareTag("Hint/Yes"));
 
