@@ -160,7 +160,7 @@ namespace UnityHost
 				{
 					Object.Destroy(nict.gameObject);
 				}
-				nict = new GameObject("GetTimeFromNICT").AddComponent<GetTimeFromNICT>();
+				nict = new GameObject("NICT").AddComponent<GetTimeFromNICT>();
 			});
 			nictText.UpdateAsObservable().Subscribe(_ =>
 			{
