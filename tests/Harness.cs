@@ -20,6 +20,7 @@ namespace UnityGame.Tests
 		public static string Boot(string save = null, int frames = 5)
 		{
 			Engine.Reset();
+			Input.multiTouchEnabled = true;
 			UnityGame.App.Game.Config.Reset();
 			Engine.PersistentDataPath = save ?? NewSave();
 			Program.Start();
