@@ -58,6 +58,14 @@ namespace UnityGame.App.Scene
         {
             switch (param.Event)
             {
+            case SceneEvent.PreLoad:
+                // Another scene is about to load: the scene on top fades out, so that the loaded
+                // one fades in again (FadeManager skips a fade-in that follows a finished one).
+                if (IsTop)
+                {
+                    FadeManager.Instance.BlackOut(FadeSec);
+                }
+                break;
             case SceneEvent.Loaded:
                 // This scene has just been loaded: it fades in, then the change goes on.
                 if (param.Name == _SceneName)
