@@ -199,6 +199,15 @@ namespace UnityHost
 			Engine.SetField(mesh.AddComponent<TextMeshScalable>(), "_FontScale", 2f);
 			TextMeshSort sort = mesh.AddComponent<TextMeshSort>();
 			Engine.SetField(sort, "_OrderInLayer", 5);
+
+			// ImageSetter: an image with a sprite per language.
+			GameObject localized = Child("ImageSetter", canvas, new Vector2(200, 100));
+			localized.AddComponent<Image>();
+			ImageSetter setter = localized.AddComponent<ImageSetter>();
+			foreach (string lang in new[] { "ja", "en", "cn", "tw" })
+			{
+				Engine.SetField(setter, "_Sprite_" + lang, BlankSprite("Sprite_" + lang, 200, 100));
+			}
 		}
 
 		static GameObject SpriteObject(string name, Vector3 pos)
