@@ -71,6 +71,9 @@ namespace UnityHost
 			if (particles != null && particles.isPlaying) w.Add("particles playing");
 			var sounds = g.GetComponents<AudioSource>().Where(x => x.isPlaying && x.clip != null).Select(x => $"{x.clip.name} {F(x.volume)}{(x.mute ? " muted" : "")}");
 			if (sounds.Any()) w.Add("playing " + string.Join(", ", sounds));
+			// A UI panel's slide and scale: the anchored position when not zero, the scale when not one.
+			if (w.Count > 0 && g.transform is RectTransform rt && rt.anchoredPosition != Vector2.zero) w.Add("at " + P(rt.anchoredPosition));
+			if (w.Count > 0 && g.transform is RectTransform && g.transform.localScale != Vector3.one) w.Add("scale " + F(g.transform.localScale.x));
 			return w;
 		}
 
