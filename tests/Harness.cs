@@ -22,6 +22,11 @@ namespace UnityGame.Tests
 			Engine.Reset();
 			Input.multiTouchEnabled = true;
 			UnityGame.App.Game.Config.Reset();
+			Engine.InternetReachable = true;
+			NictServer.Stop();
+			NictServer.Silent = false;
+			NictServer.FixedTime = null;
+			Environment.SetEnvironmentVariable("UNITYGAME_HOSTS", null);
 			Engine.PersistentDataPath = save ?? NewSave();
 			Program.Start();
 			Engine.Step(frames);
