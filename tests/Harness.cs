@@ -20,12 +20,7 @@ namespace UnityGame.Tests
 		public static string Boot(string save = null, int frames = 5)
 		{
 			Engine.Reset();
-			Input.multiTouchEnabled = true;
 			UnityGame.App.Game.Config.Reset();
-			Engine.InternetReachable = true;
-			NictServer.Stop();
-			NictServer.Silent = false;
-			NictServer.FixedTime = null;
 			Environment.SetEnvironmentVariable("UNITYGAME_HOSTS", null);
 			Engine.PersistentDataPath = save ?? NewSave();
 			Program.Start();

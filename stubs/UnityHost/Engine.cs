@@ -58,8 +58,13 @@ namespace UnityHost
 			_Pressed = false;
 			Input.SetPointer(_Pointer = Vector3.zero, false);
 			Input.EndFrame();
+			Input.multiTouchEnabled = true;
+			InternetReachable = true;
 			IronSourceSwitch.Reset();
 			UnityGame.Utility.Plugins.Reset();
+			NictServer.Stop();
+			NictServer.Silent = false;
+			NictServer.FixedTime = null;
 		}
 
 		// A root kept out of every scene: never woken, found or updated; Instantiate clones it.
