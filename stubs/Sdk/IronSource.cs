@@ -21,18 +21,9 @@ public class IronSourceBannerSize
 
 public enum IronSourceBannerPosition { TOP = 1, BOTTOM = 2 }
 
-public class IronSourcePlacement
-{
-	public string getPlacementName() => "DefaultRewardedVideo";
-	public string getRewardName() => "Virtual Item";
-	public int getRewardAmount() => 1;
-}
+public class IronSourcePlacement { }
 
-public class IronSourceError
-{
-	public int getCode() => 509;
-	public string getDescription() => "Show Fail - No ads to show";
-}
+public class IronSourceError { }
 
 public static class IronSourceEvents
 {

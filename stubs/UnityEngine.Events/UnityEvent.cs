@@ -14,7 +14,6 @@ namespace UnityEngine.Events
 		protected readonly List<TAction> _Listeners = new List<TAction>();
 		public void AddListener(TAction call) => _Listeners.Add(call);
 		public void RemoveListener(TAction call) => _Listeners.Remove(call);
-		public void RemoveAllListeners() => _Listeners.Clear();
 		// A copy, so listeners added or removed while invoking take effect next time.
 		protected TAction[] Calls => _Listeners.ToArray();
 	}

@@ -12,7 +12,6 @@ namespace UnityEngine.UI
 		public Vector3 normal;
 		public Color32 color;
 		public Vector4 uv0, uv1;
-		public static UIVertex simpleVert => new UIVertex { color = Color.white };
 	}
 
 	public class VertexHelper
@@ -34,7 +33,6 @@ namespace UnityEngine.UI
 
 		Color _Color = Color.white;
 		public Color color { get => _Color; set { _Color = value; SetVerticesDirty(); } }
-		public bool raycastTarget { get; set; } = true;
 		public Material material { get; set; }
 		public RectTransform rectTransform => transform as RectTransform;
 		public Canvas canvas => GetComponentInParent<Canvas>();
@@ -49,7 +47,6 @@ namespace UnityEngine.UI
 			EngineLoop.EndOfFrame -= Rebuild;
 			EngineLoop.EndOfFrame += Rebuild;
 		}
-		public virtual void SetAllDirty() => SetVerticesDirty();
 
 		static void Rebuild()
 		{
@@ -83,7 +80,6 @@ namespace UnityEngine.UI
 		public string text { get => _Text; set { _Text = value ?? ""; SetVerticesDirty(); } }
 		public Font font { get; set; }
 		public int fontSize { get; set; } = 14;
-		public TextAnchor alignment { get; set; }
 		public float lineSpacing { get; set; } = 1f;
 
 		// Approximations: each character 0.6 × fontSize wide, each line fontSize tall.
@@ -96,12 +92,8 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		Sprite _Sprite;
-		float _FillAmount = 1f;
 		public Sprite sprite { get => _Sprite; set { _Sprite = value; SetVerticesDirty(); } }
-		public Type type { get; set; }
-		public float fillAmount { get => _FillAmount; set { _FillAmount = Mathf.Clamp01(value); SetVerticesDirty(); } }
 	}
 
 	public class RawImage : MaskableGraphic
@@ -123,7 +115,6 @@ namespace UnityEngine.UI
 		public bool interactable { get; set; } = true;
 		public Graphic targetGraphic { get; set; }
 		public Image image { get => (targetGraphic as Image) ?? GetComponent<Image>(); set => targetGraphic = value; }
-		public bool IsInteractable() => interactable;
 	}
 
 	public class Button : Selectable

@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public static string persistentDataPath => UnityHost.Engine.PersistentDataPath;
 		public static string productName => "UnityGame";
-		public static SystemLanguage systemLanguage => SystemLanguage.Japanese;
 		public static NetworkReachability internetReachability =>
 			UnityHost.Engine.InternetReachable ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 		public static void Quit() => UnityHost.Engine.QuitRequested = true;
@@ -27,7 +26,6 @@ namespace UnityEngine
 
 		public static float timeScale { get; set; } = 1f;
 		public static float deltaTime { get; private set; } = (float)Frame;
-		public static float unscaledDeltaTime => (float)Frame;
 		public static float time => (float)_Time;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup => (float)_Clock.Elapsed.TotalSeconds;

@@ -14,16 +14,15 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool mute { get; set; }
 		public bool loop { get; set; }
 		bool _Playing, _Paused;
-		float _StartTime, _PausedAt, _OneShotEnd = -1;
+		float _StartTime, _PausedAt;
 
 		float Elapsed => _Paused ? _PausedAt : Time.time - _StartTime;
 
 		public bool isPlaying =>
-			(_Playing && !_Paused && clip != null && (loop || Elapsed < clip.length)) || Time.time < _OneShotEnd;
+			(_Playing && !_Paused && clip != null && (loop || Elapsed < clip.length));
 
 		public float time
 		{
@@ -38,7 +37,7 @@ namespace UnityEngine
 			_StartTime = Time.time;
 		}
 
-		public void Stop() { _Playing = false; _Paused = false; _OneShotEnd = -1; }
+		public void Stop() { _Playing = false; _Paused = false; }
 
 		public void Pause()
 		{
@@ -52,11 +51,6 @@ namespace UnityEngine
 			if (!_Paused) return;
 			_StartTime = Time.time - _PausedAt;
 			_Paused = false;
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-		{
-			if (clip != null) _OneShotEnd = Mathf.Max(_OneShotEnd, Time.time + clip.length);
 		}
 	}
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
 		public static int width => 1080;
 		public static int height => 1920;
 		public static float dpi => 480f;
-		public static Rect safeArea => new Rect(0, 0, width, height);
 	}
 
 	// Maps with the camera's position as the centre; its rotation is ignored (it looks along +z).

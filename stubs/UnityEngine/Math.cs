@@ -186,7 +186,6 @@ namespace UnityEngine
 		public static Color white => new Color(1, 1, 1, 1);
 		public static Color black => new Color(0, 0, 0, 1);
 		public static Color clear => new Color(0, 0, 0, 0);
-		public static Color red => new Color(1, 0, 0, 1);
 		public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
 		public static Color operator *(Color c, Color d) => new Color(c.r * d.r, c.g * d.g, c.b * d.b, c.a * d.a);
 		public static bool operator ==(Color c, Color d) => c.r == d.r && c.g == d.g && c.b == d.b && c.a == d.a;
@@ -245,6 +244,5 @@ namespace UnityEngine
 		public static float Abs(float v) => Math.Abs(v);
 		public static float Sqrt(float v) => (float)Math.Sqrt(v);
 		public static int FloorToInt(float v) => (int)Math.Floor(v);
-		public static int RoundToInt(float v) => (int)Math.Round(v, MidpointRounding.ToEven);
 	}
 }

@@ -44,7 +44,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled => _Enabled && _GameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -12,8 +12,6 @@ namespace UnityEngine
 		public bool simulated { get; set; } = true;
 		public Vector2 velocity { get; set; }
 		public float mass { get; set; } = 1f;
-		public float gravityScale { get; set; } = 1f;
-		public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
 
 		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
@@ -23,7 +21,6 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
 		public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
@@ -120,7 +117,6 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 		public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : gameObject.GetComponent<Rigidbody2D>();
 		public ContactPoint2D[] contacts { get; }
-		public int contactCount => contacts.Length;
 		public ContactPoint2D GetContact(int index) => contacts[index];
 	}
 }

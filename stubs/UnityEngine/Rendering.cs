@@ -41,7 +41,6 @@ namespace UnityEngine
 			set { var a = new Vector3[value]; Array.Copy(_Positions, a, Math.Min(value, _Positions.Length)); _Positions = a; }
 		}
 		public void SetPosition(int index, Vector3 position) => _Positions[index] = position;
-		public Vector3 GetPosition(int index) => _Positions[index];
 	}
 
 	// A MonoBehaviour here so that it gets OnEnable/OnDisable: it plays on activation, as Unity's playOnAwake does.
@@ -66,12 +65,10 @@ namespace UnityEngine
 	{
 		public string text { get; set; } = "";
 		public int fontSize { get; set; }
-		public float characterSize { get; set; } = 1f;
 		public Color color { get; set; } = Color.white;
 		public Font font { get; set; }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
 	public class Canvas : Behaviour
 	{
@@ -99,12 +96,9 @@ namespace UnityEngine
 
 		T Get<T>(string key) => _Props.TryGetValue(key, out var v) ? (T)v : default(T);
 		public Texture mainTexture { get => Get<Texture>("_MainTex"); set => _Props["_MainTex"] = value; }
-		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 		public Color color { get => _Props.ContainsKey("_Color") ? Get<Color>("_Color") : Color.white; set => _Props["_Color"] = value; }
 		public Vector2 GetTextureOffset(string name) => Get<Vector2>(name + "_ST.offset");
 		public void SetTextureOffset(string name, Vector2 value) => _Props[name + "_ST.offset"] = value;
-		public float GetFloat(string name) => Get<float>(name);
-		public void SetFloat(string name, float value) => _Props[name] = value;
 		public void SetColor(string name, Color value) => _Props[name] = value;
 	}
 
@@ -132,8 +126,6 @@ namespace UnityEngine
 
 		public Color GetPixel(int x, int y) => _Pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) _Pixels[y * width + x] = color; }
-		public Color[] GetPixels() => Array.ConvertAll(_Pixels, c => (Color)c);
-		public void SetPixels(Color[] colors) { for (int i = 0; i < _Pixels.Length; i++) _Pixels[i] = colors[i]; }
 		public void Apply(bool updateMipmaps = true) { }
 
 		// Reads from the screen, which is blank (opaque black) here.
@@ -200,19 +192,5 @@ namespace UnityEngine
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
 			new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
-	}
-
-	// Captures the blank screen.
-	public static class ScreenCapture
-	{
-		public static Texture2D CaptureScreenshotAsTexture()
-		{
-			var t = new Texture2D(Screen.width, Screen.height);
-			t.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-			return t;
-		}
-
-		public static void CaptureScreenshot(string filename) =>
-			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, filename), CaptureScreenshotAsTexture().EncodeToPNG());
 	}
 }

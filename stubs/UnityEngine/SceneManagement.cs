@@ -44,7 +44,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { _Data = data; }
 		public string name => _Data?.Name;
 		public int buildIndex => _Data?.BuildIndex ?? -1;
-		public bool isLoaded => _Data != null && _Data.Loaded;
 		public bool IsValid() => _Data != null;
 		public GameObject[] GetRootGameObjects()
 		{

@@ -14,7 +14,6 @@ namespace UnityEngine
 		Vector3 _Scale = Vector3.one;
 
 		public Vector3 localPosition { get => _Position; set => _Position = value; }
-		public Quaternion localRotation { get => _Rotation; set => _Rotation = value; }
 		public Vector3 localScale { get => _Scale; set => _Scale = value; }
 		public Vector3 localEulerAngles { get => _Rotation.eulerAngles; set => _Rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => _Parent == null ? _Scale : Vector3.Scale(_Parent.lossyScale, _Scale);

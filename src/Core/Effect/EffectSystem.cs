@@ -60,11 +60,8 @@ namespace UnityGame.Core.Effect
 			effect.transform.SetParent(parent != null ? parent : transform);
 			effect.transform.position = wpos;
 			effect.transform.rotation = rot;
+			// Activation plays its particles again.
 			effect.gameObject.SetActive(true);
-			foreach (ParticleSystem p in effect.GetComponentsInChildren<ParticleSystem>())
-			{
-				p.Play();
-			}
 
 			effect.OnFinished = () =>
 			{
