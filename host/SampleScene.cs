@@ -258,7 +258,7 @@ namespace UnityHost
 	/// </summary>
 	public class PopupClose : MonoBehaviour
 	{
-		void Start()
+		void Awake()
 		{
 			GetComponent<Button>().onClick.AddListener(() => GetComponentInParent<UIBase>().OnDecide());
 		}

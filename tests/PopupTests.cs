@@ -42,10 +42,13 @@ namespace UnityGame.Tests
 			Run("wait 0.2", "click Popup/SampleFill3", "frames 7");
 			Assert.False(P("SampleFill2/UI").activeSelf);
 			Assert.InRange(At("SampleFill3").y, 1, 1919);
-			Run("wait 0.2", "click Popup/SamplePopup2", "click Popup/SamplePopupAd", "frames 1");
+			// SamplePopup2 is closed in the frame it is made and opened.
+			Run("wait 0.2", "click Popup/SamplePopup2", "click SamplePopup2/Close", "click Popup/SamplePopupAd", "frames 1");
 			Assert.Equal(Vector3.zero, At("SampleFill3"));
 			Assert.True(P("SamplePopupAd/UI").activeSelf && P("SamplePopupAd/UI").transform.localScale.x == 1);
 			Assert.False(P("SamplePopup2/BgMask").activeSelf || P("SamplePopupAd/BgMask").activeSelf);
+			Run("wait 0.3");
+			Assert.False(P("SamplePopup2/UI").activeSelf);
 
 			var drag = Find("SampleDrag");
 			Run("drag -0.5,2.5 0,2 0.5,1.5");
