@@ -67,7 +67,7 @@ namespace UnityGame.Tests
 			Assert.Equal("RECTANGLE BOTTOM loaded displayed", Banner);
 			Out(banner.LoadBase);
 			Assert.Equal("BANNER BOTTOM loaded hidden", Banner);
-			Assert.StartsWith("hideBanner", Out(banner.HideBase));
+			Assert.Equal("displayBanner\n", Out(banner.ShowBase));
 		}
 
 		[Fact]

@@ -96,7 +96,7 @@ namespace UnityGame.Tests
 			Engine.InternetReachable = false;
 			Run("click GetTimeFromNICT");
 			Assert.EndsWith("Error", Get<Text>("TextNICT").text);
-			Assert.Null(Published());
+			Assert.Equal(GetTimeFromNICT.WWWStatus.Error, Published().Status);
 			Engine.InternetReachable = true;
 			NictServer.Silent = true;
 			Run("click GetTimeFromNICT");
@@ -104,7 +104,7 @@ namespace UnityGame.Tests
 			Assert.EndsWith("None", Get<Text>("TextNICT").text);
 			Engine.Step(20);
 			Assert.EndsWith("Error", Get<Text>("TextNICT").text);
-			Assert.Null(Published());
+			Assert.Equal(GetTimeFromNICT.WWWStatus.Error, Published().Status);
 		}
 
 		static void Serve() => Environment.SetEnvironmentVariable("UNITYGAME_HOSTS", "ntp-a1.nict.go.jp=127.0.0.1:" + NictServer.Start());

@@ -79,10 +79,15 @@ namespace UnityGame.Tests
 		{
 			Boot(frames: 60);
 			Assert.Equal(2, Segments());
-			var seen = Enumerable.Range(0, 140).Select(_ => { Run("frames 1"); return Finger(); }).ToList();
+			// From the next pass on, a repeated point: a segment of no length, passed at once.
+			var path = Stage.Instance.Data.Hints[0].Pos;
+			path.Insert(1, path[1]);
+			var seen = Enumerable.Range(0, 400).Select(_ => { Run("frames 1"); return Finger(); }).ToList();
 			Vector2 start = new Vector2(-2, 0.5f), end = new Vector2(2, 0.5f);
 			int i = seen.FindIndex(x => x == start), j = seen.FindIndex(i, x => x == end), k = seen.FindIndex(j, x => x == start);
 			Assert.Contains(seen.GetRange(i, j - i), x => x == new Vector2(0.1f, -1));
+			// 0.5 s a unit over the path's 4.97 units.
+			Assert.InRange(j - i, 146, 154);
 			Assert.InRange(k - j, 58, 62);
 		}
 

@@ -92,7 +92,8 @@ namespace UnityGame.Ad
 			}
 
 			LoadAd(false);
-			// Loading never leaves the ad visible, yet _IsShow stays unchanged.
+			// Loading never leaves the ad visible, so the next ShowBase shows it again.
+			_IsShow = false;
 			HideAd();
 		}
 

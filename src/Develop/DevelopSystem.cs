@@ -100,6 +100,7 @@ namespace UnityGame.Develop
 		void Start ()
 		{
 			_OldTime = Time.realtimeSinceStartup;
+			_Canvas = GetComponentInChildren<Canvas>();
             
 			SetSetting();
 

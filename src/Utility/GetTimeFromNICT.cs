@@ -82,6 +82,7 @@ namespace UnityGame.Utility
 			if (Application.internetReachability.Equals(NetworkReachability.NotReachable))
 			{
 				_DateTime.Status = WWWStatus.Error;
+				_Stream.Value = _DateTime;
 				return;
 			}
 
@@ -99,8 +100,9 @@ namespace UnityGame.Utility
 				//.エラー時.
 				(ex) =>
 				{
-					// On error the callback is skipped, so the stream keeps its previous value.
+					// On error the callback is skipped and the Error status is published.
 					_DateTime.Status = WWWStatus.Error;
+					_Stream.Value = _DateTime;
 				}
 			);
 		}

@@ -41,8 +41,8 @@ namespace UnityGame.Utility
 		/// </summary>
 		public T1 Activate(SettingDelegate act)
 		{
-			// The rented object must carry IPoolObject<T2>; Activate is called on it even when
-			// GetComponent returns null.
+			// Only a rented object carrying IPoolObject<T2> is set up and returned to the pool
+			// when it finishes.
 			T1 go = _Pool.Rent();
 
 			IPoolObject<T2> com = go.GetComponent<IPoolObject<T2>>();
@@ -56,10 +56,11 @@ namespace UnityGame.Utility
 					_Pool.Return(go);
 				}
 				).AddTo(this);
+
+				//.設定.
+				com.Activate(act(go));
 			}
 
-			//.設定.
-			com.Activate(act(go));
 			return go;
 		}
 	}

@@ -25,7 +25,7 @@ namespace UnityGame.Utility
 			int fontSize = text.fontSize;
 
 			//.テキスト比較用.
-			string tmpText = text.text;
+			string tmpText = string.Empty;
 			string tmpText1 = string.Empty;
 
 			//.更新判定.

@@ -10,6 +10,8 @@ public class AdBanner : UnityGame.Ad.AdBanner
 {
 	private const string AndroidBridge = "com.ironsource.unity.androidbridge.AndroidBridge";
 
+	// The loaded handler of the last load, removed before the next one is added.
+	private static Action _OnLoaded;
 
 	public AdBanner() {
 	}
@@ -25,9 +27,9 @@ public class AdBanner : UnityGame.Ad.AdBanner
 		}
 		var activityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		 var oCurrentActivity = activityClass.GetStatic<AndroidJavaObject> ("currentActivity");
-		 // A new handler is added on every LoadAd call and none is ever removed, so repeated loads
-		 // run the adjustment once per earlier call.
-		 IronSourceEvents.onBannerAdLoadedEvent += () => oCurrentActivity.Call ("runOnUiThread", new AndroidJavaRunnable (delegate() {
+		 // The handler of the previous LoadAd call is removed, so the adjustment runs once per load.
+		 IronSourceEvents.onBannerAdLoadedEvent -= _OnLoaded;
+		 _OnLoaded = () => oCurrentActivity.Call ("runOnUiThread", new AndroidJavaRunnable (delegate() {
 			AndroidJavaObject bannerContainer;
 			if (ins == null) {
 			} else {
@@ -40,6 +42,7 @@ public class AdBanner : UnityGame.Ad.AdBanner
 				}
 			}
 		}));
+		 IronSourceEvents.onBannerAdLoadedEvent += _OnLoaded;
 	}
 
 	protected override void ShowAd()

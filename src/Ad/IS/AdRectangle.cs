@@ -13,6 +13,9 @@ public class AdRectangle : UnityGame.Ad.AdRectangle
 	private const string AndroidBridge = "com.ironsource.unity.androidbridge.AndroidBridge";
 
 	private const float Offset = -10f;
+
+	// The loaded handler of the last load, removed before the next one is added.
+	private static Action _OnLoaded;
 	
 	public AdRectangle() {
 	}
@@ -36,7 +39,8 @@ public class AdRectangle : UnityGame.Ad.AdRectangle
 		}
 		var activityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		 var oCurrentActivity = activityClass.GetStatic<AndroidJavaObject> ("currentActivity");
-		 IronSourceEvents.onBannerAdLoadedEvent += () => oCurrentActivity.Call ("runOnUiThread", new AndroidJavaRunnable (delegate() {
+		 IronSourceEvents.onBannerAdLoadedEvent -= _OnLoaded;
+		 _OnLoaded = () => oCurrentActivity.Call ("runOnUiThread", new AndroidJavaRunnable (delegate() {
 			AndroidJavaObject bannerContainer;
 			if (ins == null) {
 			} else {
@@ -49,6 +53,7 @@ public class AdRectangle : UnityGame.Ad.AdRectangle
 				}
 			}
 		}));
+		 IronSourceEvents.onBannerAdLoadedEvent += _OnLoaded;
 	}
 
 	protected override void ShowAd()

@@ -32,15 +32,15 @@ namespace UnityGame.App.Game
                 go.transform.parent = transform;
 
                 Vector2? pre = null;
+                var index = 0;
                 x.Pos.ToList().ForEach(pos =>
                 {
-                    // IndexOf returns the first match, so a repeated point takes the earlier
-                    // index.
-                    var i = x.Pos.IndexOf(pos);
+                    // The point's own place in the path, even where a point repeats.
+                    var i = index++;
                     pos += offset;
 
-                    // Even, nonzero indices start a new segment, so points pair up as 0-1, 1-2,
-                    // then break at 2; the pattern is 0-1, 1-2, break, 3-4…
+                    // Even, nonzero indices start a new segment, so points pair up as 0-1, 2-3,
+                    // 4-5…
                     if (!pre.HasValue || i != 0 && i % 2 == 0)
                     {
                         pre = pos;

@@ -28,9 +28,10 @@ namespace UnityGame.App.Game.Gimmick
 
         void IGimmick.Start()
         {
-            // Hides the finger and stops the tracing loop once play begins.
+            // Hides the finger and stops the tracing loop and its move once play begins.
             gameObject.SetActiveChild(false);
             StopAllCoroutines();
+            LeanTween.cancel(gameObject);
         }
 
         IEnumerator MoveFinger()
@@ -63,9 +64,9 @@ namespace UnityGame.App.Game.Gimmick
                         }
                         else
                         {
-                            // Duration is 0.005 divided by the distance, so a segment twice as
-                            // long takes half the time.
-                            var d = 0.005f / Vector2.Distance(pre.Value, pos);
+                            // Duration is 0.5 seconds per unit of distance, so the finger moves
+                            // at one speed and a repeated point takes no time.
+                            var d = Vector2.Distance(pre.Value, pos) * 0.5f;
                             LeanTween.move(gameObject, pos, d)
                                 .setOnComplete(() => 
                                 {
