@@ -169,8 +169,8 @@ namespace UnityGame.Develop
                 return;
             }
 
-            // Lays the panel out in a 640x1136 reference space scaled to the screen; line 174
-            // resets the matrix so other OnGUI code is unaffected.
+            // Lays the panel out in a 640x1136 reference space scaled to the screen; the end
+            // of OnGUI resets the matrix so other OnGUI code is unaffected.
             GUIUtility.ScaleAroundPivot( new Vector2(Screen.width/640f,Screen.height/1136f), Vector2.zero );
 
 			GUIStyleState styleState = new GUIStyleState();

@@ -11,7 +11,7 @@ namespace UnityGame.Ad.Adstir
 		private const string MediaUserId = "";
 
 		/// <summary>
-		/// Not read or written in the code shown here.
+		/// Not read or written.
 		/// </summary>
 		private bool _IsCompleted;
 

@@ -51,7 +51,7 @@ namespace UnityGame.App.Effect
                 {
                     // The timer wraps over _Interval + 1, so one cycle lasts (_Interval + 1) /
                     // _Speed seconds; e.g. with _Interval 1 and _Speed 1 it is 2 s. Only the first
-                    // unit is passed to the shader, because line 289 clamps to 0..1, so the
+                    // unit is passed to the shader, because ModifyMesh clamps it to 0..1, so the
                     // remaining _Interval is a pause between flashes.
                     _Timer = Mathf.Repeat(_Timer + Time.deltaTime * _Speed, _Interval + 1);
 

@@ -5,8 +5,7 @@ using UnityEngine;
 namespace UnityGame.App.Game.Settings
 {
     /// <summary>
-    /// Holds per-side target settings from the inspector; the class name differs from the file
-    /// name.
+    /// Holds per-side target settings from the inspector.
     /// </summary>
     public class TargetSetter : MonoBehaviour
     {
