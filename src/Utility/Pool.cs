@@ -12,12 +12,12 @@ namespace UnityGame.Utility
 		private readonly GameObject _Prefab;
 		//.プレハブ.
 
-		private readonly Transform _ParenTransform;
+		private readonly Transform _ParentTransform;
 		//.親Transform.
 
-		public Pool( Transform parenTransform, GameObject prefab )
+		public Pool( Transform parentTransform, GameObject prefab )
 		{
-			_ParenTransform = parenTransform;
+			_ParentTransform = parentTransform;
 			_Prefab = prefab;
 		}
 
@@ -26,7 +26,7 @@ namespace UnityGame.Utility
 			// New pool members are parented under the given transform; T must be on the prefab
 			// root or the result is null.
 			GameObject go = Object.Instantiate(_Prefab);
-			go.transform.SetParent(_ParenTransform);
+			go.transform.SetParent(_ParentTransform);
 
 			return go.GetComponent<T>();
 		}

@@ -171,16 +171,16 @@ namespace UnityGame.App.Game
         /// <returns> true:書いていい false:書いては行けない</returns>
         private bool IsValidArea( UnityEngine.Vector3? old, UnityEngine.Vector3 pos)
         {
-            int layerUI = 1 << LayerMask.NameToLayer("Prohibition");
+            int layerMask = 1 << LayerMask.NameToLayer("Prohibition");
 
             RaycastHit2D hit = new RaycastHit2D();
             if(old == null)
             {
-                hit = Physics2D.Raycast(pos, Vector3.forward,float.MaxValue, layerUI ) ;
+                hit = Physics2D.Raycast(pos, Vector3.forward,float.MaxValue, layerMask ) ;
             }
             else
             {
-                hit = Physics2D.Linecast(old.Value, pos, layerUI);
+                hit = Physics2D.Linecast(old.Value, pos, layerMask);
             } 
             
             if(hit.collider != null)
@@ -189,14 +189,14 @@ namespace UnityGame.App.Game
             }
 
             // ボール.
-            layerUI = 1 << LayerMask.NameToLayer("Ball");
+            layerMask = 1 << LayerMask.NameToLayer("Ball");
             if(old == null)
             {
-                hit = Physics2D.Raycast(pos, Vector3.forward,float.MaxValue, layerUI ) ;
+                hit = Physics2D.Raycast(pos, Vector3.forward,float.MaxValue, layerMask ) ;
             }
             else
             {
-                hit = Physics2D.Linecast(old.Value, pos, layerUI);
+                hit = Physics2D.Linecast(old.Value, pos, layerMask);
             } 
 
             if(hit.collider != null)
@@ -205,14 +205,14 @@ namespace UnityGame.App.Game
             }
 
             // 枠外.
-            layerUI = 1 << LayerMask.NameToLayer("Default");
+            layerMask = 1 << LayerMask.NameToLayer("Default");
             if(old == null)
             {
-                hit = Physics2D.Raycast(pos, Vector3.forward,float.MaxValue, layerUI ) ;
+                hit = Physics2D.Raycast(pos, Vector3.forward,float.MaxValue, layerMask ) ;
             }
             else
             {
-                hit = Physics2D.Linecast(old.Value, pos, layerUI);
+                hit = Physics2D.Linecast(old.Value, pos, layerMask);
             } 
 
             if(hit.collider != null)
@@ -221,14 +221,14 @@ namespace UnityGame.App.Game
             }
 
             // 線.
-            layerUI = 1 << LayerMask.NameToLayer("Line");
+            layerMask = 1 << LayerMask.NameToLayer("Line");
             if(old == null)
             {
-                hit = Physics2D.Raycast(pos, Vector3.forward,float.MaxValue, layerUI ) ;
+                hit = Physics2D.Raycast(pos, Vector3.forward,float.MaxValue, layerMask ) ;
             }
             else
             {
-                hit = Physics2D.Linecast(old.Value, pos, layerUI);
+                hit = Physics2D.Linecast(old.Value, pos, layerMask);
             } 
             
             if(hit.collider != null)

@@ -5,12 +5,12 @@ namespace UnityGame.Core.Effect
 {
 	public class EffectPool : ObjectPool<EffectBase>
 	{
-		private readonly Transform _ParenTransform;
+		private readonly Transform _ParentTransform;
 
 		private readonly GameObject _Prefab;
 		
-		public EffectPool(Transform parenTransform, GameObject prefab) {
-			_ParenTransform = parenTransform;
+		public EffectPool(Transform parentTransform, GameObject prefab) {
+			_ParentTransform = parentTransform;
 			_Prefab = prefab;
 		}
 
@@ -18,7 +18,7 @@ namespace UnityGame.Core.Effect
 			// Each new instance is put under the shared parent. The prefab must have an EffectBase
 			// component, or null is returned.
 			GameObject go = Object.Instantiate(_Prefab);
-			go.transform.SetParent(_ParenTransform);
+			go.transform.SetParent(_ParentTransform);
 			return go.GetComponent<EffectBase>();
 		}
 

@@ -14,9 +14,9 @@ namespace UnityGame.App.Game
         public static void Play(int no)
         {
             // 最初のフォールスルー時のみ
-            if (Config.IsEnterForAnalytixs == false)
+            if (Config.IsEnterForAnalytics == false)
             {
-                Config.IsEnterForAnalytixs = true;
+                Config.IsEnterForAnalytics = true;
                 // The event name carries the number passed in, e.g. 3 gives "_play_3".
                 string eventName = string.Format("_play_{0}", no);
                 AdbrixUtility.SendFirstTime(eventName);
@@ -57,14 +57,14 @@ namespace UnityGame.App.Game
     {
         #region Properties
         public static bool IsHint { get; set; }
-        public static bool IsEnterForAnalytixs { get; set; }
+        public static bool IsEnterForAnalytics { get; set; }
         #endregion
 
         #region Method
         public static void Reset()
         {
             IsHint = false;
-            IsEnterForAnalytixs = false;
+            IsEnterForAnalytics = false;
         }
         #endregion
     }
