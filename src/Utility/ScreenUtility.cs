@@ -47,14 +47,12 @@ namespace UnityGame.Utility
 
 		public static int GetNativeWidth()
 		{
-			int w = (int)( Screen.width / GetDensity() );
-			return w;
+			return (int)( Screen.width / GetDensity() );
 		}
 
 		public static int GetNativeHeight()
 		{
-			int h = (int)( Screen.height / GetDensity() );
-			return h;
+			return (int)( Screen.height / GetDensity() );
 		}
 
 		/// <summary>

@@ -44,7 +44,7 @@ namespace UnityGame.Utility
                 _PreSize = _FontScale;
 				//.取得.
                 _TextMesh = _TextMesh ?? GetComponent<TextMesh>();
-				if ((_TextMesh == null))
+				if (_TextMesh == null)
 				{
 					return;
 				}

@@ -13,9 +13,6 @@ public class AdBanner : UnityGame.Ad.AdBanner
 	// The loaded handler of the last load, removed before the next one is added.
 	private static Action _OnLoaded;
 
-	public AdBanner() {
-	}
-
 	protected override void LoadAd(bool isSetup)
 	{
 		// Only one banner is loaded at a time and it sits at the bottom edge. Layout, sizing and

@@ -11,9 +11,6 @@ public class AdIronSource : MonoBehaviour
 	private static AdIronSource _Instance;
 
 
-	public AdIronSource() {
-	}
-
 	private void Awake()
 	{
 		if (_Instance == null) {

@@ -17,9 +17,6 @@ public class AdRectangle : UnityGame.Ad.AdRectangle
 	// The loaded handler of the last load, removed before the next one is added.
 	private static Action _OnLoaded;
 	
-	public AdRectangle() {
-	}
-
 	protected override void Start()
 	{
 		// Set before base.Start so the base setup already finds this instance as the current one.

@@ -7,9 +7,7 @@ namespace UnityGame.Ad.IS
 /// AdMovie for IronSource
 /// </summary>
 public class AdVideo : UnityGame.Ad.AdVideo
-{	public AdVideo() {
-	}
-
+{
 	protected override void Start()
 	{
 		base.Start();

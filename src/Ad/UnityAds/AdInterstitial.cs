@@ -7,9 +7,6 @@ public class AdInterstitial : UnityGame.Ad.AdInterstitial
 {
 	private const string PlacementId = "video";
 	
-	public AdInterstitial() {
-	}
-
 	protected override void Start()
 	{
 		base.Start();

@@ -7,9 +7,6 @@ public class AdVideo : UnityGame.Ad.AdVideo
 {
 	private const string PlacementId = "rewardedVideo";
 
-	public AdVideo() {
-	}
-
 	protected override void Start()
 	{
 		base.Start();

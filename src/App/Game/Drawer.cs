@@ -26,7 +26,7 @@ namespace UnityGame.App.Game
         {
             // 初期化.
             GameObject root = null;
-            UnityEngine.Vector2 touchPos = UnityEngine.Vector2.zero;
+            Vector2 touchPos = Vector2.zero;
             Drag2DNoCollider drag = this.GetComponent<Drag2DNoCollider>();
 
             Stage stageSystem = Stage.Instance;
@@ -52,7 +52,7 @@ namespace UnityGame.App.Game
                 {          
                     // Clearing the stage throws away a shape that is still being drawn.
                     Destroy(root);
-                    SoundManager.Instance?.StopSe(UnityGame.App.Manager.SoundManager.Se.Draw);
+                    SoundManager.Instance?.StopSe(SoundManager.Se.Draw);
                 });
 
             // 開始.
@@ -90,7 +90,7 @@ namespace UnityGame.App.Game
                 
                 bTouching = false;
                 bDraw = false;
-                SoundManager.Instance?.StopSe(UnityGame.App.Manager.SoundManager.Se.Draw);
+                SoundManager.Instance?.StopSe(SoundManager.Se.Draw);
             };
 
             // 実行中.
@@ -100,8 +100,8 @@ namespace UnityGame.App.Game
                 .Where( x => IsValidArea(touchPos, x))
                 .Subscribe(x =>
                 {
-                    UnityEngine.Vector2 oldPos = touchPos;
-                    UnityEngine.Vector2 newPos = x;
+                    Vector2 oldPos = touchPos;
+                    Vector2 newPos = x;
                     float distance = (newPos - oldPos).magnitude;
 
 
@@ -116,7 +116,7 @@ namespace UnityGame.App.Game
 
                         bDraw = true;
 
-                        SoundManager.Instance?.PlaySe(UnityGame.App.Manager.SoundManager.Se.Draw);
+                        SoundManager.Instance?.PlaySe(SoundManager.Se.Draw);
                         seSec = 0;
 
                         // ステージ側に長さを通知.
@@ -134,10 +134,10 @@ namespace UnityGame.App.Game
                     else
                     {
                         // The draw sound stops after the pointer has stayed still for 0.1 s.
-                        seSec += UnityEngine.Time.deltaTime;
+                        seSec += Time.deltaTime;
                         if(seSec >= 0.1f)
                         {
-                            SoundManager.Instance?.StopSe(UnityGame.App.Manager.SoundManager.Se.Draw);
+                            SoundManager.Instance?.StopSe(SoundManager.Se.Draw);
                         }
                     }
                     
@@ -156,7 +156,7 @@ namespace UnityGame.App.Game
         /// UI上かどうかの判定.
         /// </summary>
         /// <returns> true:UI上に座標がある false:UI上にない </returns>
-        private bool IsUIArea(UnityEngine.Vector3 pos)
+        private bool IsUIArea(Vector3 pos)
         {
             // Ray straight into the screen; true if any UI-layer 2D collider is under the point.
             int layerUI = 1 << LayerMask.NameToLayer("UI");
@@ -169,7 +169,7 @@ namespace UnityGame.App.Game
         /// 書いていい領域か.
         /// </summary>
         /// <returns> true:書いていい false:書いては行けない</returns>
-        private bool IsValidArea( UnityEngine.Vector3? old, UnityEngine.Vector3 pos)
+        private bool IsValidArea( Vector3? old, Vector3 pos)
         {
             int layerMask = 1 << LayerMask.NameToLayer("Prohibition");
 

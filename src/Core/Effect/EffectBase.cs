@@ -13,9 +13,6 @@ public abstract class EffectBase : MonoBehaviour
 
 	protected List<ParticleSystem> _Particles = new List<ParticleSystem>();
 
-	protected EffectBase() {
-	}
-
 	protected virtual void Awake()
 	{
 		// Particle systems are collected once here. Children added later are never checked.

@@ -26,7 +26,7 @@ namespace UnityGame.App.Game.Gimmick
 
                     // Rotating Vector2.up by the object's rotation aims the impulse; _Power sets
                     // its size in one impulse.
-                    targetRb.AddForce(transform.transform.rotation * Vector2.up * _Power, ForceMode2D.Impulse);
+                    targetRb.AddForce(transform.rotation * Vector2.up * _Power, ForceMode2D.Impulse);
                 });
         }
     }

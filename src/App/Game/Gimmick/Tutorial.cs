@@ -36,7 +36,6 @@ namespace UnityGame.App.Game.Gimmick
 
         IEnumerator MoveFinger()
         {
-            var no = GetComponentInParent<UnityGame.App.Scene.Game>().StageNo;
             DataStageConfig data = Stage.Instance.Data;
             Vector2 offset = GameObject.FindWithTag("Stage").transform.position;
 

@@ -16,7 +16,7 @@ namespace UnityGame.App.Game.Presenter
             Stage.Instance.OnDrawLengthRateObservable()
                 .Subscribe(x => 
                 {
-                    slider.value = (float)x;
+                    slider.value = x;
                 });
         }
     }
