@@ -107,7 +107,7 @@ namespace UnityGame.App.Game
 
                     // Moves under 0.1 do not add a segment or update touchPos, so small moves add
                     // up until they reach the threshold.
-                    if(distance >= 0.1f)
+                    if(distance >= Define.LineLength)
                     {
                         // ある程度移動していれば.
                         GameObject line = Instantiate(_PrefabLine, root.transform);

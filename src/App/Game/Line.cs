@@ -20,7 +20,7 @@ namespace UnityGame.App.Game
             // ends are symmetric offsets.
             transform.position = (Vector3)(startPos + endPos) / 2;
             transform.GetChild(0).right = (Vector3)(endPos - startPos).normalized;
-            transform.GetChild(0).localScale = new Vector3((endPos - startPos).magnitude * 1.1f, 0.1f, 0.1f);
+            transform.GetChild(0).localScale = new Vector3((endPos - startPos).magnitude * 1.1f, Define.LineWidth, 0.1f);
             _StartPosOffset = startPos - (Vector2)transform.position;
             _EndPosOffset = endPos - (Vector2)transform.position;
         }

@@ -74,7 +74,7 @@ namespace UnityGame.App.Presenter
 
             // The left and centre buttons both run Callback0. A 0.1 second throttle and the null
             // check block repeat taps after the popup starts closing.
-            _BtnLeft.OnClickAsObservable().Merge(_BtnCenter.OnClickAsObservable()).ThrottleFirst(System.TimeSpan.FromSeconds(0.1f)).Where(_ => param != null).Subscribe(_ =>
+            _BtnLeft.OnClickAsObservable().Merge(_BtnCenter.OnClickAsObservable()).ThrottleFirst(System.TimeSpan.FromSeconds(Utility.Utility.ClickInterval)).Where(_ => param != null).Subscribe(_ =>
             {
                 param.Callback0?.Invoke();
                 // With IsContinue set, the popup stays open; the callback can set it so that it
@@ -86,7 +86,7 @@ namespace UnityGame.App.Presenter
                 }
                 PlaySeDecide();
             });
-            _BtnRight.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.1f)).Where(_ => param != null).Subscribe(_ =>
+            _BtnRight.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(Utility.Utility.ClickInterval)).Where(_ => param != null).Subscribe(_ =>
             {
                 param.Callback1?.Invoke();
                 if (param.IsContinue == false)

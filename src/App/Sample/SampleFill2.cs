@@ -28,7 +28,7 @@ namespace UnityGame.App.Sample
 				{
 					buttonAlert
 					 .OnClickAsObservable()
-					 .ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+					 .ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
 					 .Subscribe(_ =>
 					{
 						// アラート表示
@@ -46,7 +46,7 @@ namespace UnityGame.App.Sample
 				{
 					buttonReview
 					 .OnClickAsObservable()
-					 .ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+					 .ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
 					 .Subscribe(_ =>
 					{
 						// iTunes起動

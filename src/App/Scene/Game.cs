@@ -56,7 +56,7 @@ namespace UnityGame.App.Scene
             var stream = new Subject<UnityAction>();
             // Reset and Back share one throttle, so a second press of either within 0.1 seconds is
             // dropped.
-            stream.ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+            stream.ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
                 .Subscribe(x => x?.Invoke());
             GameObject.FindWithTag(Tag.Hud.Reset).GetComponent<Button>().OnClickAsObservable().Subscribe(_ =>
             {

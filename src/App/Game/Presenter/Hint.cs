@@ -22,7 +22,7 @@ namespace UnityGame.App.Game.Presenter
 
             var btn = GameObject.FindWithTag("Hud/Hint").GetComponent<Button>();
             btn.OnClickAsObservable()
-                .ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+                .ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
                 .Subscribe(_ =>
                 {
                     // The dialog is built once and reused, so button subscriptions are not stacked
